@@ -22,10 +22,10 @@ namespace RCAddInToolBarCS
         #region Internal properties
 
         //宣言
-        string toolBerName = "LineText";
+        string toolBarName = "LineText";
         string buttonName1 = "RcSampleLineTextCommand1";     //文字を配置する操作
         string comboBoxName1 = "RcSampleLineTextcomboBox1";  //ComboBoxリストを作成
-        string commandResistName = "RcSampleLineTextCS";     //コマンド登録する名前
+        string commandRegisterName = "RcSampleLineTextCS";   //コマンド登録する名前
         string commandName1 = "1 行文字列";                 //文字入力する操作名前
         int maxComboBoxListSize = 15;                        //リストサイズ最大15
 		#endregion
@@ -34,13 +34,13 @@ namespace RCAddInToolBarCS
 		private void AppAddIn_Startup(object sender, EventArgs e)
         {
             //ツールバー作成
-            SetToolBer();
+            SetToolBar();
         }
 
         private void AppAddIn_Shutdown(object sender, EventArgs e)
         {
             //コマンド削除
-            CommandManager.RemoveCommand(commandResistName);
+            CommandManager.RemoveCommand(commandRegisterName);
         }
 
         /// <summary> 
@@ -55,21 +55,21 @@ namespace RCAddInToolBarCS
         /// <summary> 
         /// ツールバーとコマンドの登録
         /// </summary> 
-        public void SetToolBer()
+        public void SetToolBar()
         {
-            ToolBar[] lstToolBar = ToolBars.FindByText(toolBerName);
+            ToolBar[] lstToolBar = ToolBars.FindByText(toolBarName);
             ToolBar tb;
             if (lstToolBar == null)
             {
                 //ツールバー追加
-                tb = ToolBars.Add(toolBerName);
+                tb = ToolBars.Add(toolBarName);
 
                 //ボタン追加
-                ToolBarButtonItem testItem = (ToolBarButtonItem)tb.Items.Add(ToolBarItemType.Button);
+                ToolBarButtonItem buttonItem = (ToolBarButtonItem)tb.Items.Add(ToolBarItemType.Button);
 
                 //ボタン設定
-                testItem.DisplayStyle = ToolBarItemDisplayStyle.ImageAndText;
-                testItem.Text = "文字";
+                buttonItem.DisplayStyle = ToolBarItemDisplayStyle.ImageAndText;
+                buttonItem.Text = "文字";
 
                 //プロパティ設定
                 Assembly myAssembly = this.GetType().Assembly;  //自分自身のアセンブリを取得
@@ -78,11 +78,11 @@ namespace RCAddInToolBarCS
                 Bitmap bmp = (Bitmap)rm.GetObject("LineTextCommandButtonImage");
                 IntPtr handle = bmp.GetHbitmap();
                 Color cr = Color.FromArgb(255, 192, 192, 192);
-                testItem.SetHbitmap(handle, cr.ToArgb());
+                buttonItem.SetHbitmap(handle, cr.ToArgb());
                 DeleteObject(handle);//メモリを開放
-                testItem.ToolTipText = "選ばれている文字を書きます。";
-                testItem.Name = buttonName1;
-                testItem.Click += new EventHandler(button_Click); //クリック処理
+                buttonItem.ToolTipText = "選ばれている文字を書きます。";
+                buttonItem.Name = buttonName1;
+                buttonItem.Click += new EventHandler(button_Click); //クリック処理
 
                 //セパレータ追加
                 tb.Items.Add(ToolBarItemType.Separator);
@@ -109,7 +109,7 @@ namespace RCAddInToolBarCS
             }
 
             //コマンド登録
-            Command command = CommandManager.AddCommand(commandResistName);
+            Command command = CommandManager.AddCommand(commandRegisterName);
             command.Name = commandName1;
 
             CommandParameterGroupCollection commandParameterGroupCollection = command.ParameterGroups;
@@ -120,7 +120,7 @@ namespace RCAddInToolBarCS
 
         public void button_Click(object sender, EventArgs e)
         {
-            CommandManager.ExecuteCommand(commandResistName);
+            CommandManager.ExecuteCommand(commandRegisterName);
             return;
         }
 
@@ -154,7 +154,7 @@ namespace RCAddInToolBarCS
         private void DrawLineText(Point2d locatePoint)
         {
             //ツールバーを取得
-            ToolBar[] lstToolBar = ToolBars.FindByText(toolBerName);
+            ToolBar[] lstToolBar = ToolBars.FindByText(toolBarName);
             if (lstToolBar == null)
                 return;
             ToolBar tb = lstToolBar[0];
