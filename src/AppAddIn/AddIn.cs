@@ -73,7 +73,6 @@ namespace RCAddInToolBarCS
 
                 //プロパティ設定
                 Assembly myAssembly = this.GetType().Assembly;  //自分自身のアセンブリを取得
-                string nameSpace = myAssembly.GetName().Name;
                 ResourceManager rm = new ResourceManager(myAssembly.GetName().Name + ".Properties.Resources", myAssembly); //ビルドアクションは"埋め込みリソース"
                 Bitmap bmp = (Bitmap)rm.GetObject("LineTextCommandButtonImage");
                 IntPtr handle = bmp.GetHbitmap();
@@ -112,8 +111,7 @@ namespace RCAddInToolBarCS
             Command command = CommandManager.AddCommand(commandRegisterName);
             command.Name = commandName1;
 
-            CommandParameterGroupCollection commandParameterGroupCollection = command.ParameterGroups;
-            CommandParameterGroup commandParameterGroup = commandParameterGroupCollection.Add(ParameterItemType.Point, 0, "配置点座標");
+            command.ParameterGroups.Add(ParameterItemType.Point, 0, "配置点座標");
 
             command.ParameterChanged += new CommandParameterChangedEventHandler(command_ParameterChanged);
         }
@@ -172,11 +170,10 @@ namespace RCAddInToolBarCS
                 {
                     Document doc = this.ActiveDocument;
                     RootPro.RootProCAD.Drawing drawing = doc.CurrentDrawing;
-                    TextShape textShape = drawing.Shapes.AddText(desStr, locatePoint, 0);
+                    drawing.Shapes.AddText(desStr, locatePoint, 0);
                 }
 
                 //選択リストからマッチングする最初の行を探す
-                int comboBoxIndex = comboBoxItem.SelectedIndex;
                 string[] comboBoxStrings = comboBoxItem.GetItems();
                 int listCount = comboBoxStrings.Length;
                 int matchIndex = -1;
